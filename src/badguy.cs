@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Enemy that walks along x while the game runs and shows a hit sprite once the player has touched
-/// it; it returns to its spawn point whenever the game is over.
+/// it; it returns to its spawn point whenever no run is on.
 /// </summary>
 public class Badguy : MonoBehaviour {
     public Vector3 startPos;
@@ -46,9 +46,9 @@ public class Badguy : MonoBehaviour {
             }
         }
 
-        // Checked outside the gameOn block, so the reset repeats every frame on the death screen
-        // until gameOver is cleared.
-        if(GameController.control.gameOver){
+        // Checked outside the gameOn block, so the reset repeats every frame on the death and start
+        // screens until the next run starts.
+        if(!GameController.control.gameOn){
             ResetBadguy();
         }
     }

@@ -22,6 +22,7 @@ public class Movement : MonoBehaviour {
     SpriteRenderer runSprite;
     SpriteRenderer jumpSprite;
     bool canDmg = true;
+    bool spacePressed;
 
     void Start(){
         dmgCool = 2.5f;
@@ -70,6 +71,10 @@ public class Movement : MonoBehaviour {
                 rb.AddForce(Vector3.up*jumpHeight, ForceMode.Impulse);
                 grounded = false;
             }
+
+            // The zones take Space from here, not from the physics step, which may run more or less
+            // than once a frame; their next OnTriggerStay uses it up.
+            spacePressed = triggerZone && (spacePressed || Input.GetKeyDown(KeyCode.Space));
         }
       
         // Runs after the gameOn block, so the Space press that starts the game cannot jump in the
@@ -133,9 +138,15 @@ public class Movement : MonoBehaviour {
         }
     }
     
-    void OnCollisionEnter(Collision collision){
+    void OnCollisionStay(Collision collision){
         if(collision.collider.tag == "Ground"){
             grounded = true;
+        }
+    }
+
+    void OnCollisionExit(Collision collision){
+        if(collision.collider.tag == "Ground"){
+            grounded = false;
         }
     }
 
@@ -171,25 +182,26 @@ public class Movement : MonoBehaviour {
         if(collision.tag == "Restore"){
             triggerZone = true;
             // Health is capped at 5; each press while grounded adds one.
-            if(Input.GetKeyDown(KeyCode.Space) && grounded && health < 5){
+            if(spacePressed && grounded && health < 5){
                 health++;
             }
         }
 
         if(collision.tag == "TurnBack"){
             triggerZone = true;
-            if(Input.GetKeyDown(KeyCode.Space) && grounded && moveDir > 0){
+            if(spacePressed && grounded && moveDir > 0){
                 moveDir = -1;
             }
         }
     
         if(collision.tag == "Ouch"){
             triggerZone = true;
-            if(Input.GetKeyDown(KeyCode.Space) && grounded){
+            if(spacePressed && grounded){
                 dmgTimer = Time.time + dmgCool;
                 health--;
             }
         }
+        spacePressed = false;
     }    
 
     /// <summary>
@@ -200,10 +212,11 @@ public class Movement : MonoBehaviour {
     }
   
     /// <summary>
-    /// Puts the player back at its start with full health; clearing gameOver also makes each enemy
-    /// stop its reset and the start screen appear.
+    /// Puts the player back at its start with full health and ends the run, so the start screen
+    /// appears and each enemy waits at its spawn point.
     /// </summary>
     void ResetGame(){
+        GameController.control.gameOn = false;
         GameController.control.gameWinner = false;
         GameController.control.gameOver = false;
         rb.velocity = Vector3.zero;

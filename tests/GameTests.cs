@@ -87,13 +87,16 @@ public class GameTests {
         World.Frame(KeyCode.Space);
         Until(() => P.x > 4.5f);
         World.Frame(KeyCode.Space);
+        Scene.Run(1);
         Assert.Equal(4, s.player.health);
         Until(() => P.x > 7.5f);
         World.Frame(KeyCode.Space);
         World.Frame(KeyCode.Space);
+        Scene.Run(1);
         Assert.Equal(5, s.player.health);
         Until(() => P.x > 10.5f);
         World.Frame(KeyCode.Space);
+        Scene.Run(1);
         Assert.Equal(-1, s.player.moveDir);
         Assert.True(s.player.runPlayer.GetComponent<SpriteRenderer>().flipX);
         World.Frame(KeyCode.Space);
@@ -122,18 +125,16 @@ public class GameTests {
     }
 
     [Fact]
-    public void TheTentaclesCloseInAsHealthFallsAndTheEnemyTakingTheLastEndsTheRun(){
+    public void TheTentaclesCloseInAsOuchTakesHealthAndAfterDeathThereARestartCanJump(){
         float[][] expected = {
             new[] { 0.8f, -1f, -0.8f }, new[] { 1.4f, -2f, -1.4f }, new[] { 1.8f, -2.4f, -1.8f },
             new[] { 2.1f, -2.7f, -2.1f }, new[] { 2.4f, -3f, -2.4f }, new[] { 2.7f, -3.3f, -2.7f } };
         World.Frame(KeyCode.Space);
         Until(() => P.x > 4.5f);
         for(int hp = 5; hp >= 0; hp--){
-            if(hp == 0){
-                Until(() => c.gameOver);
-            }
-            else if(hp < 5){
+            if(hp < 5){
                 World.Frame(KeyCode.Space);
+                Scene.Run(1);
             }
             Assert.Equal(hp, c.playerHP);
             Assert.Equal(expected[hp], new[] { s.cam.up_tentacle.localPosition.y, s.cam.back_tentacle.localPosition.x, s.cam.down_tentacle.localPosition.y });
@@ -141,11 +142,21 @@ public class GameTests {
         Scene.Run(1);
         Assert.Equal(1f, c.deathGroup.alpha);
         Assert.True(s.player.deathPlayer.activeSelf);
+        World.Frame(KeyCode.Space);
+        World.Frame(KeyCode.Space);
+        World.Frame(KeyCode.Space);
+        Scene.Run(5);
+        Assert.True(P.y > 0.6f);
     }
 
     [Fact]
     public void FallingIntoThePitEndsTheRunAndSpaceRestarts(){
         World.Frame(KeyCode.Space);
+        Until(() => P.y < 0f);
+        float y = P.y;
+        World.Frame(KeyCode.Space);
+        Scene.Run(5);
+        Assert.True(P.y < y && s.player.jumpPlayer.activeSelf);
         Until(() => c.gameOver);
         Scene.Run(1);
         Assert.Equal(1f, c.deathGroup.alpha);
@@ -175,6 +186,10 @@ public class GameTests {
         World.Frame(KeyCode.Space);
         Assert.Equal(new Vector3(0f, 0.5f, 0f), P);
         Assert.False(c.gameWinner);
+        Scene.Run(1);
+        Assert.Equal(1f, c.beginGroup.alpha);
+        Assert.Equal(new Vector3(0f, 1f, -10f), s.cam.transform.position);
+        Assert.True(s.enemy.alive);
     }
 
     [Fact]

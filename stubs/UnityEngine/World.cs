@@ -41,8 +41,8 @@ namespace UnityEngine {
 
         /// <summary>
         /// Each body falls while useGravity is on and moves by its velocity. One whose own
-        /// BoxCollider overlaps a solid one (touching edges count) is set on top of it; a trigger
-        /// gives OnTriggerEnter, OnTriggerStay each frame, and OnTriggerExit when it ends.
+        /// BoxCollider overlaps a solid one (touching edges count) is set on top of it. Each overlap
+        /// gives OnTriggerEnter or OnCollisionEnter, Stay each frame, and Exit when it ends.
         /// </summary>
         static void Step(){
             var now = new HashSet<(BoxCollider, BoxCollider)>();
@@ -69,16 +69,14 @@ namespace UnityEngine {
                     now.Add((own, other));
                 }
             }
-            foreach((BoxCollider own, BoxCollider other) in touching.Where(pair => pair.Item2.isTrigger && !now.Contains(pair))){
-                SendAll(own.gameObject, "OnTriggerExit", other);
+            foreach((BoxCollider own, BoxCollider other) in touching.Where(pair => !now.Contains(pair))){
+                Contact(own, other, "Exit");
             }
             foreach((BoxCollider own, BoxCollider other) in now){
                 if(!touching.Contains((own, other))){
-                    SendAll(own.gameObject, other.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter", other.isTrigger ? other : new Collision { collider = other });
+                    Contact(own, other, "Enter");
                 }
-                if(other.isTrigger){
-                    SendAll(own.gameObject, "OnTriggerStay", other);
-                }
+                Contact(own, other, "Stay");
             }
             touching = now;
         }
@@ -92,6 +90,10 @@ namespace UnityEngine {
 
         static List<T> Live<T>() where T : Component {
             return components.OfType<T>().Where(c => c.gameObject.activeSelf).ToList();
+        }
+
+        static void Contact(BoxCollider own, BoxCollider other, string phase){
+            SendAll(own.gameObject, (other.isTrigger ? "OnTrigger" : "OnCollision") + phase, other.isTrigger ? other : new Collision { collider = other });
         }
 
         static void SendAll(GameObject target, string method, object arg){
