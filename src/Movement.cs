@@ -150,27 +150,27 @@ public class Movement : MonoBehaviour {
         }
     }
 
-    void OnTriggerEnter(Collider collision){
-        if(collision.tag == "Enemy" && canDmg){
+    void OnTriggerEnter(Collider other){
+        if(other.tag == "Enemy" && canDmg){
             dmgTimer = Time.time + dmgCool;
             // Reads the Badguy from the trigger's parent, so an enemy hitbox must sit under an
             // object that has one.
-            collision.GetComponentInParent<Badguy>().alive = false;
+            other.GetComponentInParent<Badguy>().alive = false;
             health--;
         }
   
-        if(collision.tag == "CamEnter"){
+        if(other.tag == "CamEnter"){
             GameController.control.cameraFollow = true;
         }
 
-        if(collision.tag == "CamExit"){
+        if(other.tag == "CamExit"){
             GameController.control.gameWinner = true;
             GameController.control.cameraFollow = false;
             // Reaching the exit refills health, which also restores the full tentacle layout.
             health = 5;
         }
 
-        if(collision.tag == "TurnForward" && moveDir < 0){
+        if(other.tag == "TurnForward" && moveDir < 0){
             moveDir = 1;
         }
     }
@@ -178,8 +178,8 @@ public class Movement : MonoBehaviour {
     /// <summary>
     /// Stay runs while inside a zone; each zone sets triggerZone, so Space does not jump there.
     /// </summary>
-    void OnTriggerStay(Collider collision){
-        if(collision.tag == "Restore"){
+    void OnTriggerStay(Collider other){
+        if(other.tag == "Restore"){
             triggerZone = true;
             // Health is capped at 5; each press while grounded adds one.
             if(spacePressed && grounded && health < 5){
@@ -187,14 +187,14 @@ public class Movement : MonoBehaviour {
             }
         }
 
-        if(collision.tag == "TurnBack"){
+        if(other.tag == "TurnBack"){
             triggerZone = true;
             if(spacePressed && grounded && moveDir > 0){
                 moveDir = -1;
             }
         }
     
-        if(collision.tag == "Ouch"){
+        if(other.tag == "Ouch"){
             triggerZone = true;
             if(spacePressed && grounded){
                 dmgTimer = Time.time + dmgCool;
@@ -207,7 +207,7 @@ public class Movement : MonoBehaviour {
     /// <summary>
     /// Leaving any trigger clears the flag, including triggers that never set it.
     /// </summary>
-    void OnTriggerExit(Collider collision){
+    void OnTriggerExit(Collider other){
         triggerZone = false;
     }
   
